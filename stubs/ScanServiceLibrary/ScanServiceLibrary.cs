@@ -18,7 +18,7 @@ namespace ScanServiceLibrary
         /// </summary>
         public static string GetScanSuppressionFilePath(string reportFilePath)
         {
-            return Path.Combine(Path.GetDirectoryName(Path.GetFullPath(reportFilePath)), "ScanSuppressions.xml");
+            return Path.Combine(Path.GetDirectoryName(reportFilePath), "ScanSuppressions.xml");
         }
         #endregion Methods
     }
