@@ -77,11 +77,11 @@ namespace RedUtility.Classes
                             // Created is required: a missing attribute gives an empty string, and
                             // DateTime.Parse then throws FormatException.
                             createdDate = xPathNodeIterator.Current.GetAttribute("Created", string.Empty);
-                            DateTime createdDateInDateTime = DateTime.Parse(createdDate, CultureInfo.CurrentCulture);
-                            // Parsed in the current culture and written back with seven fractional
+                            DateTime createdDateInDateTime = DateTime.Parse(createdDate, CultureInfo.InvariantCulture);
+                            // Parsed in the invariant culture and written back with seven fractional
                             // digits and the local offset. For example, 14:05:09 becomes
                             // 14:05:09.0000000+01:00 on a UTC+1 machine.
-                            createdDate = createdDateInDateTime.ToString("yyyy-MM-ddTHH:mm:ss.fffffffzzz", CultureInfo.CurrentCulture);
+                            createdDate = createdDateInDateTime.ToString("yyyy-MM-ddTHH:mm:ss.fffffffzzz", CultureInfo.InvariantCulture);
                             // A fresh GUID per finding, so keys differ between runs over the same
                             // report.
                             guid = Guid.NewGuid();
@@ -93,12 +93,15 @@ namespace RedUtility.Classes
                             message = string.Empty;
                             XPathNavigator xpn = xPathNodeIterator.Current;
                             // Only the first child supplies the details, and later children are
-                            // ignored. Certainty and Line must then be integers, or int.Parse
-                            // throws.
+                            // ignored. Certainty must then be an integer, or int.Parse throws; a
+                            // missing Line, as for an issue without source, leaves the line at -1.
                             if (xpn.MoveToFirstChild())
                             {
                                 certainty = int.Parse(xpn.GetAttribute("Certainty", string.Empty), CultureInfo.CurrentCulture);
-                                lineNumber = int.Parse(xpn.GetAttribute("Line", string.Empty), CultureInfo.CurrentCulture);
+                                if (!string.IsNullOrEmpty(xpn.GetAttribute("Line", string.Empty)))
+                                {
+                                    lineNumber = int.Parse(xpn.GetAttribute("Line", string.Empty), CultureInfo.CurrentCulture);
+                                }
                                 level = xpn.GetAttribute("Level", string.Empty);
                                 // The child's full markup, tags included, becomes the mitigation
                                 // text.
@@ -193,7 +196,7 @@ namespace RedUtility.Classes
                                         // Every finding from one report gets the same log time:
                                         // the StartTime value read as en-US and rewritten in the
                                         // common timestamp pattern.
-                                        failedCheckDetails.LogTime = DateTime.Parse(acaLogFileStartLogTime, CultureInfo.CreateSpecificCulture("en-US")).ToString("yyyy-MM-ddTHH:mm:ss.fffffffzzz", CultureInfo.CurrentCulture);
+                                        failedCheckDetails.LogTime = DateTime.Parse(acaLogFileStartLogTime, CultureInfo.CreateSpecificCulture("en-US")).ToString("yyyy-MM-ddTHH:mm:ss.fffffffzzz", CultureInfo.InvariantCulture);
 
                                         failedCheckDetails.TypeString = "Check";
                                         failedCheckDetails.RuleId = ruleName;

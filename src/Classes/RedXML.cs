@@ -99,7 +99,7 @@ namespace RedUtility.Classes
             // Captured once and reused for the settings logTime and for the summaries startTime
             // and logTime. endTime is taken after all items are built.
             DateTime currentTime = DateTime.Now;
-            string logTime = currentTime.ToString("yyyy-MM-ddTHH:mm:ss.fffffffzzz", CultureInfo.CurrentCulture);
+            string logTime = currentTime.ToString("yyyy-MM-ddTHH:mm:ss.fffffffzzz", CultureInfo.InvariantCulture);
 
             XmlElement platformLogTime = xmlDoc.CreateElement("logTime");
             platformLogTime.InnerText = logTime;
@@ -228,7 +228,7 @@ namespace RedUtility.Classes
             summaries.AppendChild(startTime);
 
             XmlElement endTime = xmlDoc.CreateElement("endTime");
-            endTime.InnerText = DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss.fffffffzzz", CultureInfo.CurrentCulture);
+            endTime.InnerText = DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss.fffffffzzz", CultureInfo.InvariantCulture);
             summaries.AppendChild(endTime);
 
             XmlElement typeSummaries = xmlDoc.CreateElement("type");

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml;
 using System.Xml.Linq;
 using Xunit;
 
@@ -25,6 +26,8 @@ namespace RedUtility.Tests
                 "<Message Category='Security' CheckId='CA2100' TypeName='ReviewSql' Created='2012-05-10 13:02:03'>" +
                 "<Issue Certainty='95' Line='42' Level='Error'>Text</Issue></Message>" +
                 "<Message Category='Design' CheckId='CA1000' TypeName='NoStatics' Created='2012-05-10 13:02:03'/>" +
+                "<Message Category='Design' CheckId='CA1001' TypeName='NoSource' Created='2012-05-10 13:02:03'>" +
+                "<Issue Certainty='75' Level='Warning'>Text</Issue></Message>" +
                 "</Messages></Member></Members></Type></Types></Namespace></Namespaces></Module></Modules></Target></Targets></FxCopReport>");
             string outputPath = Path.Combine(Path.GetDirectoryName(reportPath), "red.xml");
 
@@ -35,18 +38,22 @@ namespace RedUtility.Tests
                 int completed = 0;
                 form.ExportCompleted += (sender, e) => completed++;
 
-                form.DoExport(outputPath);
+                // A culture with another calendar must not change the written years.
+                InCulture("th-TH", () => form.DoExport(outputPath));
 
                 Assert.Equal(1, completed);
             }
 
             XElement red = XElement.Load(outputPath);
             Assert.Equal("CAT.NET", (string)red.Element("settings").Element("toolName"));
+            Assert.Equal(DateTime.Now.Year, XmlConvert.ToDateTimeOffset((string)red.Element("settings").Element("logTime")).Year);
+            string logTime = LogTime(new DateTime(2012, 5, 10, 13, 2, 3));
             Assert.Equal(new[]
             {
-                new[] { "Security", "CA2100", "ReviewSql", "95", "42", "Error" },
-                new[] { "Design", "CA1000", "NoStatics", "-1", "-1", string.Empty }
-            }, ReadItems(red, "issueClass", "issueType", "description", "certainty", "lineNumber", "level"));
+                new[] { "Security", "CA2100", "ReviewSql", "95", "42", "Error", logTime },
+                new[] { "Design", "CA1000", "NoStatics", "-1", "-1", string.Empty, logTime },
+                new[] { "Design", "CA1001", "NoSource", "75", "-1", "Warning", logTime }
+            }, ReadItems(red, "issueClass", "issueType", "description", "certainty", "lineNumber", "level", "logTime"));
         }
 
         /// <summary>
@@ -71,13 +78,14 @@ namespace RedUtility.Tests
 
             using (Form1 form = new Form1(reportPath))
             {
-                form.DoExport(outputPath);
+                // A culture whose time separator is not a colon must not change the timestamps.
+                InCulture("fi-FI", () => form.DoExport(outputPath));
             }
 
             XElement red = XElement.Load(outputPath);
             Assert.Equal("WACA", (string)red.Element("settings").Element("toolName"));
             Assert.Equal("RunSettings", (string)red.Element("settings").Element("type"));
-            string logTime = new DateTime(2012, 5, 10, 13, 2, 3).ToString("yyyy-MM-ddTHH:mm:ss.fffffffzzz", CultureInfo.CurrentCulture);
+            string logTime = LogTime(new DateTime(2012, 5, 10, 13, 2, 3));
             Assert.Equal(new[]
             {
                 new[] { "Sec", "Input", "3", "Sec.Input.Twice_A1", "T1", "First", string.Empty, logTime },
@@ -143,6 +151,31 @@ namespace RedUtility.Tests
             string reportPath = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName, "report.xml");
             File.WriteAllText(reportPath, xml);
             return reportPath;
+        }
+
+        /// <summary>
+        /// Runs the action with the given current culture, then restores the one before.
+        /// </summary>
+        private static void InCulture(string name, Action action)
+        {
+            CultureInfo previous = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo(name);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = previous;
+            }
+        }
+
+        /// <summary>
+        /// The time in the RED document's timestamp pattern.
+        /// </summary>
+        private static string LogTime(DateTime time)
+        {
+            return time.ToString("yyyy-MM-ddTHH:mm:ss.fffffffzzz", CultureInfo.InvariantCulture);
         }
 
         /// <summary>
