@@ -13,8 +13,8 @@ namespace RedUtility.Tests
     {
         #region Tests
         /// <summary>
-        /// Jobs 1, 6 and 8: a window fixed on one /FxCopReport report exports one item per Member
-        /// Message and raises ExportCompleted.
+        /// A window fixed on one /FxCopReport report exports one item per Member Message and raises
+        /// ExportCompleted.
         /// </summary>
         [Fact]
         public void FixedReportExportsMemberMessages()
@@ -57,8 +57,8 @@ namespace RedUtility.Tests
         }
 
         /// <summary>
-        /// Job 7: an /ObjectCollector report keeps each passing occurrence of a rule whose first
-        /// occurrence passes and that has a Message, minus the suppressed rules.
+        /// An /ObjectCollector report keeps each passing occurrence of a rule whose first occurrence
+        /// passes and that has a Message, minus the suppressed rules.
         /// </summary>
         [Fact]
         public void ObjectCollectorExportAppliesRulesAndSuppressions()
@@ -118,8 +118,8 @@ namespace RedUtility.Tests
         }
 
         /// <summary>
-        /// Job 4: the check box switches the output box to RedFormat.xml beside the report, and
-        /// back to what it held before.
+        /// The check box switches the output box to RedFormat.xml beside the report, and back to
+        /// what it held before.
         /// </summary>
         [Fact]
         public void ReportFolderCheckBoxSwitchesAndRestoresOutputPath()
