@@ -130,11 +130,10 @@ namespace RedUtility.Classes
                         acaLogFileStartLogTime = logTimeNavigator.Value;
                     }
 
-                    XPathNodeIterator allChecks = null;
                     // One Rule per distinct Name. A Rule is kept only if no earlier Rule in
                     // document order has the same Name, and only then if Pass is 'True'. A name
                     // whose first occurrence does not pass is therefore skipped entirely.
-                    allChecks = documentNavigator.Select("descendant::Rule[not(@Name=preceding::Rule/@Name)][@Pass='True']");
+                    XPathNodeIterator allChecks = documentNavigator.Select("descendant::Rule[not(@Name=preceding::Rule/@Name)][@Pass='True']");
 
                     if (allChecks != null)
                     {
@@ -160,23 +159,22 @@ namespace RedUtility.Classes
                                 continue; //these are the rules we need to suppress
                             }
 
-                            XPathNodeIterator failedChecksOfType = null;
                             // Collects every passing Rule with this exact Name anywhere in the
                             // document, so each occurrence becomes its own finding.
-                            failedChecksOfType = documentNavigator.Select("/descendant::Rule[@Name=" + ToXPathLiteral(ruleName) + "]" + "[@Pass='True']");
+                            XPathNodeIterator passedChecksOfName = documentNavigator.Select("/descendant::Rule[@Name=" + ToXPathLiteral(ruleName) + "]" + "[@Pass='True']");
 
-                            if (failedChecksOfType != null)
+                            if (passedChecksOfName != null)
                             {
-                                foreach (XPathNavigator failedCheck in failedChecksOfType)
+                                foreach (XPathNavigator passedCheck in passedChecksOfName)
                                 {
-                                    RedWacaInfo failedCheckDetails = new RedWacaInfo();
+                                    RedWacaInfo passedCheckDetails = new RedWacaInfo();
 
-                                    failedChecksOfType.MoveNext();
+                                    passedChecksOfName.MoveNext();
 
                                     // A Rule without a sibling Message produces no finding.
-                                    if (failedCheck.SelectSingleNode("../Message") != null)
+                                    if (passedCheck.SelectSingleNode("../Message") != null)
                                     {
-                                        failedCheckDetails.UniqueId = Guid.NewGuid();
+                                        passedCheckDetails.UniqueId = Guid.NewGuid();
 
                                         // Category is the text before the first dot and
                                         // subcategory the text between the first and second dots,
@@ -185,38 +183,38 @@ namespace RedUtility.Classes
                                         // dots leave the subcategory null.
                                         if (ruleName.IndexOf(".", StringComparison.OrdinalIgnoreCase) > 0)
                                         {
-                                            failedCheckDetails.CategoryOfIssue = ruleName.Substring(0, ruleName.IndexOf(".", StringComparison.OrdinalIgnoreCase));
+                                            passedCheckDetails.CategoryOfIssue = ruleName.Substring(0, ruleName.IndexOf(".", StringComparison.OrdinalIgnoreCase));
                                         }
 
                                         if (ruleName.IndexOf(".", ruleName.IndexOf(".", StringComparison.OrdinalIgnoreCase) + 1, StringComparison.OrdinalIgnoreCase) > 0)
                                         {
-                                            failedCheckDetails.SubCategoryOfIssue = ruleName.Substring(ruleName.IndexOf(".", StringComparison.OrdinalIgnoreCase) + 1, ruleName.IndexOf(".", ruleName.IndexOf(".", StringComparison.OrdinalIgnoreCase) + 1, StringComparison.OrdinalIgnoreCase) - (ruleName.IndexOf(".", StringComparison.OrdinalIgnoreCase) + 1));
+                                            passedCheckDetails.SubCategoryOfIssue = ruleName.Substring(ruleName.IndexOf(".", StringComparison.OrdinalIgnoreCase) + 1, ruleName.IndexOf(".", ruleName.IndexOf(".", StringComparison.OrdinalIgnoreCase) + 1, StringComparison.OrdinalIgnoreCase) - (ruleName.IndexOf(".", StringComparison.OrdinalIgnoreCase) + 1));
                                         }
 
                                         // Every finding from one report gets the same log time:
                                         // the StartTime value read as en-US and rewritten in the
                                         // common timestamp pattern.
-                                        failedCheckDetails.LogTime = DateTime.Parse(acaLogFileStartLogTime, CultureInfo.CreateSpecificCulture("en-US")).ToString("yyyy-MM-ddTHH:mm:ss.fffffffzzz", CultureInfo.InvariantCulture);
+                                        passedCheckDetails.LogTime = DateTime.Parse(acaLogFileStartLogTime, CultureInfo.CreateSpecificCulture("en-US")).ToString("yyyy-MM-ddTHH:mm:ss.fffffffzzz", CultureInfo.InvariantCulture);
 
-                                        failedCheckDetails.TypeString = "Check";
-                                        failedCheckDetails.RuleId = ruleName;
-                                        failedCheckDetails.Title = failedCheck.SelectSingleNode("../Message").GetAttribute("Title", string.Empty);
-                                        failedCheckDetails.Description = failedCheck.SelectSingleNode("../Message").Value;
+                                        passedCheckDetails.TypeString = "Check";
+                                        passedCheckDetails.RuleId = ruleName;
+                                        passedCheckDetails.Title = passedCheck.SelectSingleNode("../Message").GetAttribute("Title", string.Empty);
+                                        passedCheckDetails.Description = passedCheck.SelectSingleNode("../Message").Value;
 
                                         // A missing or empty Sev leaves Severity at 0, and a
                                         // non-numeric value throws FormatException.
-                                        if (!string.IsNullOrEmpty(failedCheck.SelectSingleNode("../Message").GetAttribute("Sev", string.Empty)))
+                                        if (!string.IsNullOrEmpty(passedCheck.SelectSingleNode("../Message").GetAttribute("Sev", string.Empty)))
                                         {
-                                            failedCheckDetails.Severity = Convert.ToInt32(failedCheck.SelectSingleNode("../Message").GetAttribute("Sev", string.Empty), CultureInfo.CurrentCulture);
+                                            passedCheckDetails.Severity = Convert.ToInt32(passedCheck.SelectSingleNode("../Message").GetAttribute("Sev", string.Empty), CultureInfo.CurrentCulture);
                                         }
 
                                         // Without a Resolution attribute, Resolution stays null.
-                                        if (!string.IsNullOrEmpty(failedCheck.SelectSingleNode("../Message").GetAttribute("Resolution", string.Empty)))
+                                        if (!string.IsNullOrEmpty(passedCheck.SelectSingleNode("../Message").GetAttribute("Resolution", string.Empty)))
                                         {
-                                            failedCheckDetails.Resolution = failedCheck.SelectSingleNode("../Message").GetAttribute("Resolution", string.Empty);
+                                            passedCheckDetails.Resolution = passedCheck.SelectSingleNode("../Message").GetAttribute("Resolution", string.Empty);
                                         }
 
-                                        reportedIssueList.Add(failedCheckDetails);
+                                        reportedIssueList.Add(passedCheckDetails);
                                     }
                                 }
                             }
@@ -269,9 +267,8 @@ namespace RedUtility.Classes
                 return new List<string>();
             }
 
-            var allStrings = (from ruleID in wacaSuppressions.Suppressions
-                              select ruleID.ToUpper(CultureInfo.CurrentCulture));
-            return allStrings.ToList();
+            return (from ruleID in wacaSuppressions.Suppressions
+                    select ruleID.ToUpper(CultureInfo.CurrentCulture)).ToList();
         }
 
         /// <summary>
