@@ -64,7 +64,7 @@ namespace RedUtility
                     string fileName = Path.GetFileName(openFileDialog.FileName);
                     string filePath = Path.GetDirectoryName(openFileDialog.FileName);
 
-                    reportPathTB.Text = Path.Combine(filePath, fileName); ;
+                    reportPathTB.Text = Path.Combine(filePath, fileName);
                 }
             }
         }
@@ -86,7 +86,7 @@ namespace RedUtility
                     string fileName = Path.GetFileName(saveFileDialog.FileName);
                     string filePath = Path.GetDirectoryName(saveFileDialog.FileName);
 
-                    outPutDirectoryTB.Text = Path.Combine(filePath, fileName); ;
+                    outPutDirectoryTB.Text = Path.Combine(filePath, fileName);
                 }
             }
         }        

@@ -197,7 +197,7 @@ namespace RedUtility.Classes
                     item.AppendChild(ruleId);                    
 
                     XmlElement title = xmlDoc.CreateElement("title");
-                    title.InnerText = wacaInfo.Title.ToString();
+                    title.InnerText = wacaInfo.Title;
                     item.AppendChild(title);
 
                     XmlElement description = xmlDoc.CreateElement("description");
